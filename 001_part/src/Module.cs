@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
@@ -7,8 +8,21 @@ using System.Threading;
 using System.Windows.Forms;
 using dialog;
 
+/// <summary>
+/// The native instance handle that WinMain's signature names.
+/// </summary>
+public struct HINSTANCE__
+{
+}
+
 internal class Module
 {
+	[STAThread]
+	public unsafe static int Main()
+	{
+		return WinMain(null, null, null, 1);
+	}
+
 	/// <summary>
 	/// PreserveSig returns the driver's int status code as it is, rather than as an exception.
 	/// </summary>
@@ -27,8 +41,10 @@ internal class Module
 	public unsafe static int WinMain([In] HINSTANCE__* hInstance, [In] [Optional] HINSTANCE__* hPrevInstance, [In] [Out] [Optional] [MarshalAs(UnmanagedType.LPStr, SafeArrayUserDefinedSubType = typeof(sbyte))] sbyte* lpCmdLine, [In] int nCmdShow)
 	{
 		// Windows Forms needs a single-threaded apartment for the clipboard and common dialogs, so
-		// set it before the first form is created.
-		Thread.CurrentThread.ApartmentState = ApartmentState.STA;
+		// set it before the first form is created. Mono refuses to set it on a running thread, so
+		// it is set only where the start has not made it STA already.
+		if (Thread.CurrentThread.GetApartmentState() != ApartmentState.STA)
+			Thread.CurrentThread.ApartmentState = ApartmentState.STA;
 		// Blocks until the select window closes; the process then exits with 0.
 		Application.Run(new select());
 		return 0;

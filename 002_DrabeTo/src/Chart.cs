@@ -590,7 +590,7 @@ namespace DrabeTo
             {
                 for (j = 0; j < _setup.numchan; j++)
                 {
-                    p1 = new Point(0, (int)((_maxx - _miny - (_databuffer[j].buffer[_head - 1] - _miny)) * _ydiv));
+                    p1 = new Point(0, (int)((_maxy - _miny - (_databuffer[j].buffer[_head - 1] - _miny)) * _ydiv));
                     p2 = p1;
                     borderpen.Color = _setup.chancolor[j];
                     g.DrawLine(borderpen, p1, p2);

@@ -331,7 +331,7 @@ namespace radDSP
         double ExactBlackman(double n, double j)
         {
             double temp;
-            temp = 0.42 - 0.5 * System.Math.Cos((2 * System.Math.PI * j) / (n - 1) + 0.08 * System.Math.Cos((4 * System.Math.PI * j) / (n - 1)));
+            temp = 0.42 - 0.5 * System.Math.Cos((2 * System.Math.PI * j) / (n - 1)) + 0.08 * System.Math.Cos((4 * System.Math.PI * j) / (n - 1));
             return temp;
         }
 

@@ -246,7 +246,7 @@ namespace WV_Oscilloscope
         public int PowerSpectrumCalc(ref double[] uv, ref double[] freq, ref double[] buffer,
                                            ref double min, ref double max, double delta, int type, int length)
         {
-            fft radtest=new fft();
+            FastFourierTransform radtest=new FastFourierTransform();
             radtest.PowerSpectrum_calc(ref uv, ref freq, ref buffer, ref min, ref max, delta, type, length);
             return 0;
         }

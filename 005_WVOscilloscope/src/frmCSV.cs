@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using XCtrls;
+using EDRE;
 
 namespace WV_Oscilloscope
 {
@@ -782,7 +783,7 @@ namespace WV_Oscilloscope
 				{
 					MessageBox.Show("Unable to open file","Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
 				}
-				_csvfile.AddToFile(ref data, (ulong)fl, _activechannels);
+				_csvfile.AddToFile(ref data, (ulong)j, _activechannels);
 				_totalsamplesperchan += fl;
 				_blockcount++;
 				// Progress is shared over cal full blocks plus the one remainder block, so the
