@@ -239,6 +239,8 @@ namespace WV_Oscilloscope
         {
             m_filestatus =  status;
             m_filemode = mode;
+            // A shorter name must not keep the end of the one before it.
+            Array.Clear(m_filename, 0, m_filename.Length);
             name.CopyTo(m_filename, 0);
             return 0;
         }

@@ -224,7 +224,8 @@ namespace EDRE
 				{
 					long index = _read + i;
 					int channel = _chanlist[index % _chanlist.Length];
-					double seconds = (double)(index / _chanlist.Length) * _chanlist.Length / _freq;
+					// Each scan is taken at the middle of its sample interval.
+					double seconds = ((index / _chanlist.Length) + 0.5) * _chanlist.Length / _freq;
 					buf[i] = (int)Math.Round(5000000 * Math.Sin(2 * Math.PI * (channel + 1) * 10 * seconds));
 				}
 				_read += count;
