@@ -446,6 +446,17 @@ namespace DrabeTo
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);
+            // Before the control has its window only the plot bitmaps are rebuilt: CreateGraphics
+            // would make the window early, outside its parent, and Mono never moves it into it.
+            if (!IsHandleCreated)
+            {
+                if (Width >= 50 && Height >= 50)
+                {
+                    UpdateChart();
+                    RenderBackground();
+                }
+                return;
+            }
             // The bitmaps depend on the control's size, so frame and plot are rebuilt at once.
             // DrawOuter must run first, because it sets _width, _height and the grid bitmap that
             // paint_Graph copies.

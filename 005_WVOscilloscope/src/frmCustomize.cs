@@ -125,7 +125,7 @@ namespace WV_Oscilloscope
 			// 
 			this.label1.Location = new System.Drawing.Point(8, 24);
 			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(96, 16);
+			this.label1.Size = new System.Drawing.Size(104, 16);
 			this.label1.TabIndex = 0;
 			this.label1.Text = "Width (samples) :";
 			// 
@@ -133,7 +133,7 @@ namespace WV_Oscilloscope
 			// 
 			this.label2.Location = new System.Drawing.Point(8, 56);
 			this.label2.Name = "label2";
-			this.label2.Size = new System.Drawing.Size(96, 16);
+			this.label2.Size = new System.Drawing.Size(104, 16);
 			this.label2.TabIndex = 2;
 			this.label2.Text = "Max (V) :";
 			// 
@@ -141,36 +141,36 @@ namespace WV_Oscilloscope
 			// 
 			this.label3.Location = new System.Drawing.Point(8, 88);
 			this.label3.Name = "label3";
-			this.label3.Size = new System.Drawing.Size(96, 16);
+			this.label3.Size = new System.Drawing.Size(104, 16);
 			this.label3.TabIndex = 4;
 			this.label3.Text = "Min (V) :";
 			// 
 			// numWidth
 			// 
-			this.numWidth.Location = new System.Drawing.Point(112, 22);
+			this.numWidth.Location = new System.Drawing.Point(116, 22);
 			this.numWidth.Maximum = new decimal(100000);
 			this.numWidth.Minimum = new decimal(10);
 			this.numWidth.Name = "numWidth";
-			this.numWidth.Size = new System.Drawing.Size(80, 20);
+			this.numWidth.Size = new System.Drawing.Size(76, 20);
 			this.numWidth.TabIndex = 1;
 			this.numWidth.Value = new decimal(500);
 			// 
 			// numMax
 			// 
-			this.numMax.Location = new System.Drawing.Point(112, 54);
+			this.numMax.Location = new System.Drawing.Point(116, 54);
 			this.numMax.Maximum = new decimal(100);
 			this.numMax.Minimum = new decimal(-100);
 			this.numMax.Name = "numMax";
-			this.numMax.Size = new System.Drawing.Size(80, 20);
+			this.numMax.Size = new System.Drawing.Size(76, 20);
 			this.numMax.TabIndex = 3;
 			// 
 			// numMin
 			// 
-			this.numMin.Location = new System.Drawing.Point(112, 86);
+			this.numMin.Location = new System.Drawing.Point(116, 86);
 			this.numMin.Maximum = new decimal(100);
 			this.numMin.Minimum = new decimal(-100);
 			this.numMin.Name = "numMin";
-			this.numMin.Size = new System.Drawing.Size(80, 20);
+			this.numMin.Size = new System.Drawing.Size(76, 20);
 			this.numMin.TabIndex = 5;
 			// 
 			// btnOK
@@ -220,10 +220,10 @@ namespace WV_Oscilloscope
 		public bool Init(CHARTDISPLAY display)
 		{
 			_display = display;
-			btnBackground.BackColor = display.ChartBackgroundColor;
-			btnFrame.BackColor = display.ChartFrameColor;
-			btnGrid.BackColor = display.ChartGridColor;
-			btnText.BackColor = display.ChartTextColor;
+			ShowColor(btnBackground, display.ChartBackgroundColor);
+			ShowColor(btnFrame, display.ChartFrameColor);
+			ShowColor(btnGrid, display.ChartGridColor);
+			ShowColor(btnText, display.ChartTextColor);
 			numWidth.Value = display.Width;
 			numMax.Value = display.Max;
 			numMin.Value = display.Min;
@@ -243,7 +243,16 @@ namespace WV_Oscilloscope
 			Button button = (Button)sender;
 			colorDialog1.Color = button.BackColor;
 			if (colorDialog1.ShowDialog(this) == DialogResult.OK)
-				button.BackColor = colorDialog1.Color;
+				ShowColor(button, colorDialog1.Color);
+		}
+
+		/// <summary>
+		/// The button shows its colour, with its caption in black or white, whichever reads.
+		/// </summary>
+		private void ShowColor(Button button, Color color)
+		{
+			button.BackColor = color;
+			button.ForeColor = color.GetBrightness() < 0.5 ? Color.White : Color.Black;
 		}
 
 		private void btnOK_Click(object sender, System.EventArgs e)
