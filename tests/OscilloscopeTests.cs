@@ -125,6 +125,29 @@ public class OscilloscopeTests
     }
 
     [Fact]
+    public void HardwareManagerClampsTheRateAndRefusesToReconfigureWhileRunning()
+    {
+        Environment.SetEnvironmentVariable("EDRE_BOARDS", null);
+        HardwareManager hardware = new HardwareManager();
+        int sn = EDRE.API.EDRE_Query(0, EDRE.QUERY.BRDSERIALNO, 0);
+        int freq = 250000;
+        int[] chan = { 0, 1 }, gain = { 0, 0 };
+        Assert.Equal(EDRE.ERROR.EDRE_OK, hardware.Configure(sn, ref freq, 0, 0, 0, chan, gain, 2));
+        Assert.Equal(100000, freq);
+        Assert.True(hardware.Start());
+        try
+        {
+            Assert.Equal(EDRE.ERROR.EDRE_HW_BUSY, hardware.Configure(sn, ref freq, 0, 0, 0, chan, gain, 2));
+            Assert.False(hardware.Start());
+        }
+        finally
+        {
+            hardware.Stop();
+        }
+        Assert.Equal(0, hardware.GetStatus());
+    }
+
+    [Fact]
     public void ConfigureWithNoChannelEnabledFails()
     {
         Environment.SetEnvironmentVariable("EDRE_BOARDS", null);
