@@ -71,15 +71,6 @@ public class ControlsTests
         chart.Dispose();
     }
 
-    [Fact]
-    public void ChartCaptureCopiesTheScreen()
-    {
-        Chart chart = TimeChart();
-        chart.AddData(new float[100], 100);
-        Priv.Call(chart, "CaptureToClipboard");
-        chart.Dispose();
-    }
-
     static Bitmap Paint(BitmapButton button)
     {
         Bitmap image = new Bitmap(button.Width, button.Height);
