@@ -2759,6 +2759,10 @@ namespace WV_Oscilloscope
 				System.IO.FileInfo fileInfo = new System.IO.FileInfo(_datafilename);
 				// The length is in bytes, and the step buttons divide it by 4.
 				_filesize = fileInfo.Length;
+				// A new file is read from its first value, with both step buttons as for a fresh file.
+				_filestartpos = 0;
+				btnLstep.Enabled = true;
+				btnRstep.Enabled = true;
 
 				if(Readxml(_filename))
 				{
