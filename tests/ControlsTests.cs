@@ -102,7 +102,7 @@ public class ControlsTests
         Assert.Equal(Color.DarkBlue.ToArgb(), flat.GetPixel(0, 50).ToArgb());
         Assert.Equal(Color.Black.ToArgb(), flat.GetPixel(1, 50).ToArgb());
 
-        button.TextAngle = BtnAngle.Rotate;
+        button.TextAngle = BtnAngle.Thirteenth;
         Bitmap turned = Paint(button);
         Assert.False(Same(flat, turned));
 

@@ -22,7 +22,8 @@ namespace XCtrls
     public enum BtnAngle
     {
         Normal,
-        Rotate
+        // The text turned a quarter clockwise, as on the oscilloscope's side tab.
+        Thirteenth
     }
 
     #endregion
@@ -150,7 +151,7 @@ namespace XCtrls
             format.LineAlignment = align < 0x10 ? StringAlignment.Near : (align < 0x100 ? StringAlignment.Center : StringAlignment.Far);
             RectangleF textplace = new RectangleF(2 + offset, 2 + offset, Width - 4, Height - 4);
             GraphicsState saved = g.Save();
-            if (TextAngle == BtnAngle.Rotate)
+            if (TextAngle == BtnAngle.Thirteenth)
             {
                 // Turned a quarter clockwise, the text runs down the button.
                 g.TranslateTransform(Width, 0);
