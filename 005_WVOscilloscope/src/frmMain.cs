@@ -2340,6 +2340,9 @@ namespace WV_Oscilloscope
 				}
 				else
 				{
+					SetActiveChannels();
+					BuildCheckedlistbox();
+					SetupCharts();
 					MessageBox.Show("File loaded: '" + _filename + "'", "NOTE", MessageBoxButtons.OK);
 				}
 			}
