@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using FileCSV;
 using WV_Oscilloscope;
@@ -14,27 +16,47 @@ public class CsvTests
     [Fact]
     public void ReadFileReadsBackWhatWriteFileWrote()
     {
-        string name = Path.Combine(Priv.Folder(), "rows.txt");
-        WriteFile writer = new WriteFile(name);
-        Assert.EndsWith("rows.CSV", writer.FileName);
+        // Only the file name's last dot starts its extension, not a dot in a folder.
+        string folder = Directory.CreateDirectory(Path.Combine(Priv.Folder(), "run.1")).FullName;
+        WriteFile writer = new WriteFile(Path.Combine(folder, "rows.2.txt"));
+        Assert.Equal(Path.Combine(folder, "rows.2.CSV"), writer.FileName);
         int[] ints = { 1, -2, 3, 40, 50, -60 };
         Assert.True(writer.AddToFile(ref ints, 6, 3));
         float[] floats = { 1.5f, -2.25f, 3f };
-        Assert.True(writer.AddToFile(ref floats, 3, 3));
-
         ReadFile reader = new ReadFile(writer.FileName, 3);
         int[] introws = new int[6];
         int size = 2;
-        Assert.True(reader.Read(ref introws, ref size));
-        Assert.Equal(ints, introws);
-        float[] floatrows = new float[3];
+        // Fractions are written and read with a dot, whatever the culture's decimal separator.
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.True(writer.AddToFile(ref floats, 3, 3));
+            Assert.Equal("1.5,-2.25,3,", File.ReadAllLines(writer.FileName)[2]);
+            Assert.True(reader.Read(ref introws, ref size));
+            Assert.Equal(ints, introws);
+            float[] floatrows = new float[3];
+            size = 1;
+            Assert.True(reader.Read(ref floatrows, ref size));
+            Assert.Equal(floats, floatrows);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+
+        // Another file name is read from its own first row.
+        int[] other = { 7, 8, 9 };
+        writer.FileName = Path.Combine(folder, "other.txt");
+        Assert.True(writer.AddToFile(ref other, 3, 3));
+        reader.FileName = writer.FileName;
         size = 1;
-        Assert.True(reader.Read(ref floatrows, ref size));
-        Assert.Equal(floats, floatrows);
+        Assert.True(reader.Read(ref introws, ref size));
+        Assert.Equal(other, introws.Take(3));
         reader.CloseDataFile();
 
         // A file shorter than asked answers false with the rows it had.
-        reader = new ReadFile(writer.FileName, 3);
+        reader = new ReadFile(Path.Combine(folder, "rows.2.CSV"), 3);
         int[] all = new int[30];
         size = 10;
         Assert.False(reader.Read(ref all, ref size));

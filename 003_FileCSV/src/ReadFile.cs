@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Windows;
@@ -75,6 +76,7 @@ namespace FileCSV
 
 			if (openFileDialog1.ShowDialog() == DialogResult.OK)
 			{
+				CloseDataFile();
 				m_Info.filename = openFileDialog1.FileName;
 				m_Info.file = true;
 				m_Info.open = false;
@@ -93,6 +95,8 @@ namespace FileCSV
 			}
 			set
 			{
+				// The next Read opens the new file from its first line.
+				CloseDataFile();
 				m_Info.file = true;
 				m_Info.pos = 0;
 				m_Info.filename = value;
@@ -166,11 +170,11 @@ namespace FileCSV
 								// The last field runs to the end of the line, so a row without a
 								// trailing comma still fills its final channel; values are
 								// truncated toward zero.
-								buffer[b++] = (int)(Convert.ToDouble(line.Substring(index1, line.Length - index1)) * 1);
+								buffer[b++] = (int)(Convert.ToDouble(line.Substring(index1, line.Length - index1), CultureInfo.InvariantCulture) * 1);
 							}
 							else
 							{
-								buffer[b++] = (int)(Convert.ToDouble(line.Substring(index1, index - index1)) * 1);
+								buffer[b++] = (int)(Convert.ToDouble(line.Substring(index1, index - index1), CultureInfo.InvariantCulture) * 1);
 								index1 = index + 1;
 							}
 						}
@@ -252,7 +256,7 @@ namespace FileCSV
 							}
 							else
 							{
-								buffer[b++] = (float)Convert.ToDouble(line.Substring(index1, index - index1));
+								buffer[b++] = (float)Convert.ToDouble(line.Substring(index1, index - index1), CultureInfo.InvariantCulture);
 								index1 = index + 1;
 							}
 						}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace FileCSV
@@ -61,6 +62,7 @@ namespace FileCSV
 		public void CloseFile()
 		{
 			m_Info.created = false;
+			m_Info.channelcount = 0;
 		}
 		#endregion
 
@@ -185,13 +187,13 @@ namespace FileCSV
 						}
 						if (m_Info.channelcount < (channels - 1))
 						{
-							sw.Write(buffer[i].ToString() + ',');
+							sw.Write(buffer[i].ToString(CultureInfo.InvariantCulture) + ',');
 							m_Info.channelcount++;
 
 						}
 						else
 						{
-							sw.WriteLine(buffer[i].ToString() + ',');
+							sw.WriteLine(buffer[i].ToString(CultureInfo.InvariantCulture) + ',');
 							m_Info.channelcount = 0;
 						}
 					}
@@ -214,10 +216,12 @@ namespace FileCSV
 			string newstr = ".CSV";
 
 			str = name.ToCharArray();
-			// The last character is left out of the search and a dot at index 0 is treated as no
-			// dot, so ".x" becomes ".x.CSV".
-			index = name.IndexOfAny(ch, 0, name.Length-1);
-			if (index <= 0)
+			// The extension starts at the last dot of the file name; dots in its folders do not
+			// count. The last character is left out of the search and a dot at the start of the
+			// file name is treated as no dot, so ".x" becomes ".x.CSV".
+			int start = name.LastIndexOfAny(@"\/".ToCharArray()) + 1;
+			index = name.Substring(0, name.Length - 1).LastIndexOfAny(ch);
+			if (index <= start)
 				index = name.Length;
 
 			name = name.Substring(0, index) + newstr;
