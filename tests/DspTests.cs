@@ -32,6 +32,14 @@ public class DspTests
             Assert.Equal(64, peak);
             Assert.Equal(64 / (n * 0.001), freq[64], 9);
         }
+
+        // A constant holds all its power in bin 0, which is then the largest.
+        double[] constant = new double[n], f = new double[n / 2], d = new double[n / 2];
+        for (int i = 0; i < n; i++)
+            constant[i] = 1;
+        double least = 0, most = 0;
+        Assert.True(new FastFourierTransform().PowerSpectrum_calc(ref constant, ref f, ref d, ref least, ref most, 0.001, 0, n));
+        Assert.Equal(1.0, most, 9);
     }
 
     [Fact]
@@ -81,6 +89,23 @@ public class DspTests
         Assert.InRange(Amplitude(Filter(new highpass(), 0), 2.5), 0.8, 1.5);
         Assert.InRange(Amplitude(Filter(new highpass(), 2), 2.5), 0.8, 1.5);
         Assert.InRange(Amplitude(Filter(new highpass(), 2), 200), 0, 0.3);
+    }
+
+    [Fact]
+    public void RecursiveFiltersRunForwardThenBackSoEverySampleIsWrittenAndAnImpulseSpreadsEvenly()
+    {
+        foreach (filter_interface filter in new filter_interface[] { new lowpass(), new highpass() })
+        {
+            double[] impulse = new double[201], output = new double[201];
+            impulse[100] = 1;
+            for (int i = 0; i < output.Length; i++)
+                output[i] = double.NaN;
+            long length = 201;
+            Assert.True(Filter(filter, 2).Calculate(ref impulse, ref output, ref length));
+            Assert.DoesNotContain(double.NaN, output);
+            for (int k = 1; k < 100; k++)
+                Assert.Equal(output[100 - k], output[100 + k], 9);
+        }
     }
 
     [Fact]

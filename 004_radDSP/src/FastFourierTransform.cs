@@ -106,13 +106,13 @@ namespace radDSP
 
                 temp = m_real[i];
 
-                // Zero power is replaced by the current min so Log10 stays finite. The chain is
-                // else-if, so a value that lowers min is not tested against max.
+                // Zero power is replaced by the current min so Log10 stays finite. Every value is
+                // tested against max too, so the first, which lowers min, can also raise max.
                 if (temp == 0)
                     m_real[i] = m_min;
                 else if (temp < m_min)
                     m_min = temp;
-                else if (temp > m_max)
+                if (temp > m_max)
                     m_max = temp;
 
             }

@@ -62,12 +62,14 @@ namespace radDSP
 
             for (index = 1; index < length; index++)
             {
-                temp[index] = b0 * signal[index] + b1 * signal[index - 1] + b2 * filtered[index - 1];
+                temp[index] = b0 * signal[index] + b1 * signal[index - 1] + b2 * temp[index - 1];
             }
 
-            for (index = (length - 2); index > 0; index--)
+            // The backward pass filters the forward output again, starting from its last sample.
+            filtered[length - 1] = temp[length - 1];
+            for (index = (length - 2); index >= 0; index--)
             {
-                filtered[index] = b0 * signal[index] + b1 * signal[index + 1] + b2 * filtered[index + 1];
+                filtered[index] = b0 * temp[index] + b1 * temp[index + 1] + b2 * filtered[index + 1];
             }
 
 

@@ -63,14 +63,18 @@ namespace radDSP
 
             for (index = 4; index < length; index++)
             {
-                temp[index] = a0 * signal[index] + a1 * filtered[index - 1] + a2 * filtered[index - 2] + a3 * filtered[index - 3] + a4 * filtered[index - 4];
+                temp[index] = a0 * signal[index] + a1 * temp[index - 1] + a2 * temp[index - 2] + a3 * temp[index - 3] + a4 * temp[index - 4];
             }
 
-            // The backward pass reads up to index + 4, so it starts at length - 5; length must be
-            // at least 5.
+            // The backward pass filters the forward output again. It reads up to index + 4, so it
+            // starts at length - 5 from the last four forward values; length must be at least 5.
+            for (index = length - 4; index < length; index++)
+            {
+                filtered[index] = temp[index];
+            }
             for (index = length - 5; index > 0; index--)
             {
-                filtered[index] = a0 * signal[index] + a1 * filtered[index + 1] + a2 * filtered[index + 2] + a3 * filtered[index + 3] + a4 * filtered[index + 4];
+                filtered[index] = a0 * temp[index] + a1 * filtered[index + 1] + a2 * filtered[index + 2] + a3 * filtered[index + 3] + a4 * filtered[index + 4];
             }
 
             // The backward loop stops before index 0, so that entry takes its neighbour's value.
