@@ -42,6 +42,34 @@ public class ControlsTests
         xy.Dispose();
     }
 
+    [Fact]
+    public void GridLinesSitOnTheTenthsOfTheYLabelsAndARedrawReleasesTheLastPlot()
+    {
+        // From 1000 up the X axis has 8 or 7 divisions; the Y axis keeps its 11 labels.
+        Chart chart = TimeChart();
+        chart.MaxX = 2000;
+        chart.Size = new Size(520, 300);
+        Bitmap grid = Priv.Get<Bitmap>(chart, "_backImage");
+        double height = Priv.Get<double>(chart, "_height");
+        for (int i = 1; i < 10; i++)
+        {
+            int y = (int)(height / 10 * i), dashes = 0;
+            for (int x = 0; x < grid.Width; x++)
+                if (grid.GetPixel(x, y).ToArgb() == Color.Black.ToArgb())
+                    dashes++;
+            Assert.True(dashes > grid.Width / 3, "no grid line at tenth " + i);
+        }
+
+        float[] data = new float[10];
+        chart.AddData(data, 10);
+        Bitmap plot = Priv.Get<Bitmap>(chart, "_lines");
+        Graphics screen = Priv.Get<Graphics>(chart, "_chartgraphic");
+        chart.AddData(data, 10);
+        Assert.Throws<ArgumentException>(() => plot.Width);
+        Assert.Throws<ArgumentException>(() => screen.Transform);
+        chart.Dispose();
+    }
+
     static void Mouse(Chart chart, string handler, MouseButtons button, int x, int y)
     {
         Priv.Call(chart, handler, new MouseEventArgs(button, 1, x, y, 0));

@@ -460,7 +460,8 @@ namespace DrabeTo
             // The bitmaps depend on the control's size, so frame and plot are rebuilt at once.
             // DrawOuter must run first, because it sets _width, _height and the grid bitmap that
             // paint_Graph copies.
-            DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+            using (Graphics screen = this.CreateGraphics())
+                DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
             Draw();
         }
 
@@ -480,6 +481,8 @@ namespace DrabeTo
         {
             if (this.Width < 50 || this.Height < 50)
                 return;
+            if (_chartgraphic != null)
+                _chartgraphic.Dispose();
             _chartgraphic = CreateGraphics();
 
             // Set the first transformation
@@ -488,6 +491,7 @@ namespace DrabeTo
 
             // create transformations
             _chartgraphic.Transform = MyMatrix_1;
+            MyMatrix_1.Dispose();
             paint_Graph(_chartgraphic);
             // Drawn through the offset transform, so the plot bitmap lands inside the left and top
             // margins.
@@ -551,8 +555,12 @@ namespace DrabeTo
                 p1 = new Point((int)((_width) / divx * i), 0);
                 p2 = new Point((int)((_width) / divx * i), (int)(_height));
                 g.DrawLine(borderpen, p1, p2);
-                p1 = new Point(0, (int)((_height) / divx * i));
-                p2 = new Point((int)(_width), (int)((_height) / divx * i));
+            }
+            // The horizontal lines sit at tenths, on the eleven Y labels of paint_Text.
+            for (i = 0; i < 11; i++)
+            {
+                p1 = new Point(0, (int)((_height) / 10 * i));
+                p2 = new Point((int)(_width), (int)((_height) / 10 * i));
                 g.DrawLine(borderpen, p1, p2);
             }
             borderpen.DashStyle = DashStyle.Solid;
@@ -591,8 +599,11 @@ namespace DrabeTo
             Point MousePoint;
             StringFormat stringFormat = new StringFormat();
             Font _Font = new Font(Font.FontFamily, 10);
+            SolidBrush forebrush = new SolidBrush(ForeColor);
 
             // Each redraw starts from a copy of the grid bitmap so earlier traces do not remain.
+            if (_lines != null)
+                _lines.Dispose();
             _lines = (Bitmap)_backImage.Clone();
             Graphics g = Graphics.FromImage(_lines);
 
@@ -628,7 +639,7 @@ namespace DrabeTo
                             }
                         }
                         MousePoint = new Point(2, 2);
-                        g.DrawString(_Xvalue[_mousepos].ToString("N", f), Font, new SolidBrush(ForeColor), MousePoint, stringFormat);
+                        g.DrawString(_Xvalue[_mousepos].ToString("N", f), Font, forebrush, MousePoint, stringFormat);
                     }
                 }
                 else
@@ -659,6 +670,8 @@ namespace DrabeTo
             stringFormat.Dispose();
             g.Dispose();
             borderpen.Dispose();
+            forebrush.Dispose();
+            _Font.Dispose();
         }
 
         private void DrawScreen()
@@ -708,6 +721,7 @@ namespace DrabeTo
             Point locate;
             StringFormat stringFormat = new StringFormat();
             Font _Font = new Font(Font.FontFamily, 8);
+            SolidBrush forebrush = new SolidBrush(ForeColor);
 
             out_image = new Bitmap(_setup.rightspace, Height);
             g = Graphics.FromImage(out_image);
@@ -716,6 +730,8 @@ namespace DrabeTo
             // The right strip starts at Width - rightspace + 2, which leaves visible the two extra
             // pixel columns of the background bitmap that hold the last vertical grid line.
             e.Graphics.DrawImage(out_image, new System.Drawing.Point(Width - (_setup.rightspace - 2), 0));
+            g.Dispose();
+            out_image.Dispose();
             
             out_image = new Bitmap(Width, _setup.topspace);
             g = Graphics.FromImage(out_image);
@@ -723,8 +739,10 @@ namespace DrabeTo
             g.FillRectangle(stringbBrush, rect);
             size = txt_Size(e.Graphics, _setup.title, Font);
             locate = new Point((int)((Width - size.Width) / 2), (int)((_setup.topspace - size.Height) / 2));
-            g.DrawString(_setup.title, Font, new SolidBrush(ForeColor), locate, stringFormat);
+            g.DrawString(_setup.title, Font, forebrush, locate, stringFormat);
             e.Graphics.DrawImage(out_image, new System.Drawing.Point(0, 0));
+            g.Dispose();
+            out_image.Dispose();
 
 
             out_image = new Bitmap(Width, _setup.bottomspace);
@@ -750,15 +768,17 @@ namespace DrabeTo
                     locate = new Point(_setup.leftspace, y);
                 else
                     locate = new Point((int)(_width * (i / divx) + _setup.leftspace - size.Width / 2), y);
-                g.DrawString(str, _Font, new SolidBrush(ForeColor), locate, stringFormat);
+                g.DrawString(str, _Font, forebrush, locate, stringFormat);
             }
 
             size = txt_Size(e.Graphics, _setup.XCaption, Font);
             locate = new Point((int)((_width / 2) + _setup.leftspace - size.Width / 2), (int)(_setup.bottomspace - (y + size.Height)));
-            g.DrawString(_setup.XCaption, Font, new SolidBrush(ForeColor), locate, stringFormat);
+            g.DrawString(_setup.XCaption, Font, forebrush, locate, stringFormat);
             // Starts 2 px below the plot area so the last horizontal grid line, in the extra rows
             // of the background bitmap, stays visible.
             e.Graphics.DrawImage(out_image, new System.Drawing.Point(0, (Height - (_setup.bottomspace - 2))));
+            g.Dispose();
+            out_image.Dispose();
 
             // The left strip is drawn last and covers the left ends of the top and bottom strips.
             out_image = new Bitmap(_setup.leftspace, Height);
@@ -788,7 +808,7 @@ namespace DrabeTo
                 else
                     y = (int)(_setup.leftspace - size.Width - 3);
                 locate = new Point(y, (int)(_height * (i / 10.0) + _setup.topspace - size.Height / 2));
-                g.DrawString(str, _Font, new SolidBrush(ForeColor), locate, stringFormat);
+                g.DrawString(str, _Font, forebrush, locate, stringFormat);
             }
 
             size = txt_Size(e.Graphics, _setup.YCaption, Font);
@@ -796,10 +816,12 @@ namespace DrabeTo
             // to center it.
             locate = new Point(1, (int)((_height / 2) + _setup.topspace - size.Width / 2));
             stringFormat.FormatFlags = StringFormatFlags.DirectionVertical;
-            g.DrawString(_setup.YCaption, Font, new SolidBrush(ForeColor), locate, stringFormat);
+            g.DrawString(_setup.YCaption, Font, forebrush, locate, stringFormat);
 
             e.Graphics.DrawImage(out_image, new System.Drawing.Point(0, 0));
             stringbBrush.Dispose();
+            forebrush.Dispose();
+            _Font.Dispose();
             stringFormat.Dispose();
             g.Dispose();
             out_image.Dispose();
@@ -914,7 +936,8 @@ namespace DrabeTo
                     _size++;
                     _head++;
                 }
-                DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+                using (Graphics screen = this.CreateGraphics())
+                    DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
                 Draw();
             }
         }
@@ -947,13 +970,15 @@ namespace DrabeTo
                             {
                                 _setup.maxy = (int)data[i + (j * _setup.numchan)] + 5;
                                 _maxy = _setup.maxy;
-                                DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+                                using (Graphics screen = this.CreateGraphics())
+                                    DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
                             }
                             else if (data[i + (j * _setup.numchan)] < _setup.miny)
                             {
                                 _setup.miny = (int)data[i + (j * _setup.numchan)] - 5;
                                 _miny = _setup.miny;
-                                DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+                                using (Graphics screen = this.CreateGraphics())
+                                    DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
                             }
                         }
                         _databuffer[i].buffer[_head] = data[i + (j * _setup.numchan)];
@@ -972,7 +997,8 @@ namespace DrabeTo
                     {
                         MaxX = _size;
                         MinX = _size - _setup.chartwidth;
-                        DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+                        using (Graphics screen = this.CreateGraphics())
+                            DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
                     }
                 }
                 Draw();
@@ -1000,13 +1026,15 @@ namespace DrabeTo
                         {
                             _setup.maxy = (int)data[i] + 5;
                             _maxy = _setup.maxy;
-                            DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+                            using (Graphics screen = this.CreateGraphics())
+                                DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
                         }
                         else if (data[i] < _setup.miny)
                         {
                             _setup.miny = (int)data[i] - 5;
                             _miny = _setup.miny;
-                            DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+                            using (Graphics screen = this.CreateGraphics())
+                                DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
                         }
                     }
                     _databuffer[i].buffer[_head] = data[i];
@@ -1022,7 +1050,8 @@ namespace DrabeTo
                 {
                     MaxX = _size;
                     MinX = _size - _setup.chartwidth;
-                    DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+                    using (Graphics screen = this.CreateGraphics())
+                        DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
                 }
                 Draw();
             }
@@ -1208,7 +1237,8 @@ namespace DrabeTo
             }
             this.Cursor = Cursors.Default;
             this.Capture = false;
-            DrawOuter(new PaintEventArgs(this.CreateGraphics(), new Rectangle(this.Location, this.Size)));
+            using (Graphics screen = this.CreateGraphics())
+                DrawOuter(new PaintEventArgs(screen, new Rectangle(this.Location, this.Size)));
             Draw();
         }
 
