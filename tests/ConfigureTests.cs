@@ -23,6 +23,7 @@ public class ConfigureTests
         Assert.Equal(15, chan[15].channel);
         Assert.Equal(API.EDRE_Query(dev.sn, QUERY.ADNUMRANGES, 0), ChanGlob._RangeList.Length);
         Assert.Contains("0-20 / ±10 V", ChanGlob._RangeList);
+        Assert.Contains("0-5 / ±" + 2.5 + " V", ChanGlob._RangeList);
         Assert.Contains("0-1000 / ±500 mV", ChanGlob._RangeList);
         Assert.Equal(new[] { "Single ended, Unipolare", "Single ended, Bipolare", "Differential ended, Unipolare", "Differential ended, Bipolare" }, ChanGlob._ModeList);
         Assert.Equal(new[] { "Internal", "External", "Reference" }, DevGlob._TriggerList);

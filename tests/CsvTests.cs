@@ -101,6 +101,9 @@ public class CsvTests
     [Fact]
     public void ConvertWritesTheHeaderAndOneRowPerSampleThroughSeveralBlocks()
     {
+        // Before a data file is opened there is nothing to convert.
+        using (frmCSV empty = new frmCSV())
+            Assert.False((bool)Priv.Call(empty, "ConvertNow"));
         string dat = Recording(1300000);
         frmCSV form = Opened(dat, 600000, 10);
         Priv.Get<CheckBox>(form, "cbComplete").Checked = false;

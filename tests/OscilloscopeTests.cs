@@ -125,15 +125,20 @@ public class OscilloscopeTests
     }
 
     [Fact]
-    public void HardwareManagerClampsTheRateAndRefusesToReconfigureWhileRunning()
+    public void HardwareManagerClampsTheRateAndBlockAndRefusesToReconfigureWhileRunningOrToRecordWithoutAFile()
     {
         Environment.SetEnvironmentVariable("EDRE_BOARDS", null);
         HardwareManager hardware = new HardwareManager();
         int sn = EDRE.API.EDRE_Query(0, EDRE.QUERY.BRDSERIALNO, 0);
-        int freq = 250000;
-        int[] chan = { 0, 1 }, gain = { 0, 0 };
-        Assert.Equal(EDRE.ERROR.EDRE_OK, hardware.Configure(sn, ref freq, 0, 0, 0, chan, gain, 2));
+        int freq = 2000000;
+        int[] chan = { 0, 1, 2 }, gain = { 0, 0, 0 };
+        Assert.Equal(EDRE.ERROR.EDRE_OK, hardware.Configure(sn, ref freq, 0, 0, 0, chan, gain, 3));
         Assert.Equal(100000, freq);
+        // A tenth of a second at the rate asked for would pass the buffer: whole scans fill it.
+        Assert.Equal(99999, Priv.Get<int>(hardware, "m_datasize"));
+        hardware.SavetoDisk(true, 0, Path.Combine(Priv.Folder(), "missing", "run.dat").ToCharArray());
+        Assert.False(hardware.Start());
+        hardware.SavetoDisk(false, 0, new[] { '0' });
         Assert.True(hardware.Start());
         try
         {
@@ -369,7 +374,7 @@ public class OscilloscopeTests
     }
 
     [Fact]
-    public void SetupFileRestoresChannelsDeviceAndChartAndRefusesACutFile()
+    public void SetupFileRestoresChannelsDeviceAndChartAndRefusesACutFileLeavingTheSetup()
     {
         string path = Path.Combine(Priv.Folder(), "setup.wv2");
         frmMain form = Scope(5000, 0, 3);
@@ -400,10 +405,14 @@ public class OscilloscopeTests
         Assert.Equal(new[] { 2, 1 }, new[] { back.chan[3].gain, back.chan[3].range });
         Assert.Equal(new object[] { 800, 5, -3, Color.Green }, new object[] { back.ChartDisplay.Width, back.ChartDisplay.Max, back.ChartDisplay.Min, back.ChartDisplay.ChartGridColor });
 
+        loaded.Dispose();
+
         string text = File.ReadAllText(path);
         File.WriteAllText(path, text.Substring(0, text.IndexOf("<chart>") + 20));
-        Assert.False((bool)Priv.Call(loaded, "Readxml", path));
-        loaded.Dispose();
+        frmMain other = Scope(1000, 0);
+        Assert.False((bool)Priv.Call(other, "Readxml", path));
+        Assert.Equal(new object[] { 1000, 0, true, false }, new object[] { Setup(other).dev.freq, Setup(other).dev.clk, Setup(other).chan[0].enabled, Setup(other).chan[3].enabled });
+        other.Dispose();
     }
 
     [Fact]

@@ -116,8 +116,13 @@ namespace WV_Oscilloscope
                 m_run = true;
                 m_runmutex.ReleaseMutex();
 
+                // A recording whose stream file does not open is not started.
                 if(m_filestatus == true)
+                {
                     result = m_api.ADOpenStreamFile(m_filemode, m_filename);
+                    if (result != ERROR.EDRE_OK)
+                        return false;
+                }
 
                 // The stream file is opened before ADStart so recording begins with the first
                 // sample.
@@ -130,6 +135,8 @@ namespace WV_Oscilloscope
                     m_status = 1;
                     return true;
                 }
+                if (m_filestatus == true)
+                    m_api.ADCloseStreamFile();
             }
 
             return false;
@@ -196,6 +203,9 @@ namespace WV_Oscilloscope
             {
                 m_datasize = (m_frequency / 10) / m_listsize * m_listsize;
             }
+            // A block never passes the buffer it is read into, and still holds whole scans.
+            if (m_datasize > MAXBUFFERSIZE)
+                m_datasize = MAXBUFFERSIZE / m_listsize * m_listsize;
 
             m_api.SerialNumber = m_serialnumber;
 

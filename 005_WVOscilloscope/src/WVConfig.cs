@@ -50,11 +50,11 @@ namespace WV_Oscilloscope
             {
                 range = devDre.Query(QUERY.ADRANGES, i);
                 // Ranges come back in millivolts. Above 1000 they are shown in volts, e.g. 5000
-                // gives "0-5 / ±2 V" because integer division truncates 2.5.
+                // gives "0-5 / ±2.5 V".
                 if (range > 1000)
-                    ChanGlob._RangeList[i] = "0-" + range / 1000 + " / ±" + range / 2000 + " V";
+                    ChanGlob._RangeList[i] = "0-" + range / 1000.0 + " / ±" + range / 2000.0 + " V";
                 else
-                    ChanGlob._RangeList[i] = "0-" + range + " / ±" + range / 2 + " mV";
+                    ChanGlob._RangeList[i] = "0-" + range + " / ±" + range / 2.0 + " mV";
             }
 
             size = devDre.Query(QUERY.ADNUMMODES, 0);

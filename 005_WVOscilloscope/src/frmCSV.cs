@@ -771,6 +771,7 @@ namespace WV_Oscilloscope
 			if(i<0)
 			{
 				MessageBox.Show("Unable to open file","Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				return;
 			}
 
 			for(i=0; i<cal; i++)
@@ -782,6 +783,8 @@ namespace WV_Oscilloscope
 				if(k<0)
 				{
 					MessageBox.Show("Unable to open file","Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+					_edreapi.ADCloseStreamFile();
+					return;
 				}
 				_csvfile.AddToFile(ref data, (ulong)j, _activechannels);
 				_totalsamplesperchan += fl;
@@ -794,7 +797,8 @@ namespace WV_Oscilloscope
 
 			j = rem * _activechannels;//size of data buffer 
 			k = _edreapi.GetDataFromFile(_totalsamplesperchan * _activechannels, data, ref j);
-			_csvfile.AddToFile(ref data, (ulong)j, _activechannels);
+			if(k >= 0)
+				_csvfile.AddToFile(ref data, (ulong)j, _activechannels);
 			_blockcount++;
 			progressBar1.Value = _blockcount * 100 / (cal + 1);
 			progressBar1.Update();
@@ -803,6 +807,9 @@ namespace WV_Oscilloscope
 
 		private bool ConvertNow()
 		{
+			// Nothing is converted before a data file is opened.
+			if(_datfilename == null)
+				return false;
 			_csvfilename = _datfilename.Substring(0,_datfilename.LastIndexOf('.'))+".csv";
 			_csvfile.FileName = _csvfilename;
 			_csvfile.Append = false;

@@ -2029,6 +2029,7 @@ namespace WV_Oscilloscope
 			string param;
 			int c = 0, d = 0, e = 0, i;
 			bool  v;
+			MAINSETUP previous = _mainsetup;
 			try
 			{
 				objReader = new XmlTextReader(filename);
@@ -2110,8 +2111,7 @@ namespace WV_Oscilloscope
 
 							v = false;
 							// The channel array is reallocated to the stored channel count before
-							// the lists are parsed, so earlier per-channel settings are dropped
-							// even if parsing fails later.
+							// the lists are parsed; a failed read puts the earlier array back.
 							_mainsetup.chan = new CHAN[_mainsetup.dev.adnumchan];
 							while(! v)
 							{
@@ -2287,7 +2287,8 @@ namespace WV_Oscilloscope
 			}
 			catch
 			{
-				// On failure, fields assigned before the bad element keep their new values.
+				// On failure the setup is put back as it was before the read.
+				_mainsetup = previous;
 				if(objReader != null) objReader.Close();
 				reset = true;
 			}
@@ -2392,8 +2393,9 @@ namespace WV_Oscilloscope
 				if(_STATUS != MODES.RECORD) _STATUS = MODES.RUN;  // Record automatically starts
 				UpdateStatusBar();
 
+				bool started = true;
 				if( _mainsetup.DAQMode == MODES.CONTINUOUS )		
-					m_hardware.Start();
+					started = m_hardware.Start();
 				else
 				{
 					// In block mode, recording goes through the driver's stream file, which must
@@ -2401,9 +2403,16 @@ namespace WV_Oscilloscope
 					// OpenDatafile.
 					if(_STATUS == MODES.RECORD)
 					{
-						_api.ADOpenStreamFile(_datafilemode, _ch_datafilename);  
+						started = _api.ADOpenStreamFile(_datafilemode, _ch_datafilename) == EDRE.ERROR.EDRE_OK;  
 					}
 					_api.ADStart();
+				}
+				// A board that does not start, or a recording whose file does not open, stops again.
+				if(!started)
+				{
+					btnStop_Click(sender, e);
+					MessageBox.Show("Not started.", "Please note", MessageBoxButtons.OK);
+					return;
 				}
 				timerchart.Enabled = true;
 			}
@@ -2441,7 +2450,7 @@ namespace WV_Oscilloscope
 		{
 			// Save without a current setup name falls through to Save As.
 			if(_filename == null) mnusaveas_Click(sender, e);
-			else Writexml(_filename);
+			else if(!Writexml(_filename)) MessageBox.Show("Setup was not saved.", "Please note", MessageBoxButtons.OK);
 		}
 
 		private void mnusaveas_Click(object sender, System.EventArgs e)
@@ -2451,7 +2460,7 @@ namespace WV_Oscilloscope
 			if(saveFileDialog1.ShowDialog(this) == DialogResult.OK)
 			{
 				_filename = saveFileDialog1.FileName;
-				Writexml(_filename);
+				if(!Writexml(_filename)) MessageBox.Show("Setup was not saved.", "Please note", MessageBoxButtons.OK);
 			}  
 			else
 			{
@@ -2467,13 +2476,16 @@ namespace WV_Oscilloscope
 
 			if(openFileDialog1.ShowDialog(this) == DialogResult.OK)
 			{
-				_filename = openFileDialog1.FileName;
-				if(Readxml(_filename))
+				// A setup that does not load leaves the current one and its name in place.
+				if(Readxml(openFileDialog1.FileName))
 				{
+					_filename = openFileDialog1.FileName;
 					SetActiveChannels();
 					BuildCheckedlistbox();
 					SetupCharts();
 				}
+				else
+					MessageBox.Show("Setup file could not be loaded", "NOTE", MessageBoxButtons.OK);
 			} 		
 		}
 
@@ -2689,19 +2701,29 @@ namespace WV_Oscilloscope
 				_configure.Init(_mainsetup.chan, _mainsetup.dev);
 
 				if(_configure.ShowDialog() == DialogResult.OK) _configure.GetConfig(ref _mainsetup.chan, out _mainsetup.dev);
-				_configure.Dispose();
 
 				// ConfigFFT and ConfigFilter always return true, so Configure alone decides
-				// whether the channel list is rebuilt.
+				// whether the board took the settings. The channel list shows them either way.
 				if(ConfigFFT() && ConfigFilter() && Configure())
 				{
 					SetActiveChannels();
 					BuildCheckedlistbox();
 				}
+				else
+				{
+					BuildCheckedlistbox();
+					MessageBox.Show("Hardware configuration failed.", "Please note", MessageBoxButtons.OK);
+				}
 
 			}
-			catch
-			{}
+			catch(Exception ex)
+			{
+				MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			finally
+			{
+				if(_configure != null) _configure.Dispose();
+			}
 		}
 
 		private void mnunewdata_Click(object sender, System.EventArgs e)
@@ -3333,7 +3355,8 @@ namespace WV_Oscilloscope
 			if((_MODE == MODES.OSCILLOSCOPE )|| (_MODE == MODES.DATA))
 			{
 				float []chartdata = new float[300000];
-				for(i = 0; i < _size; ++i) 
+				// The trigger offset never reads past the end of the buffer.
+				for(i = 0; i < _size && i + _startsample < _data.Length; ++i) 
 				{
 					chartdata [i] = (float)_data[i+_startsample]/1000000f;
 				}
