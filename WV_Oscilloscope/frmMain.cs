@@ -1082,7 +1082,7 @@ namespace WV_Oscilloscope
 			this.bitmapButton1.TabIndex = 0;
 			this.bitmapButton1.Text = "Control Tools";
 			this.bitmapButton1.TextAlign = System.Drawing.ContentAlignment.TopLeft;
-			this.bitmapButton1.TextAngle = XCtrls.BtnAngle.Thirteenth;
+			this.bitmapButton1.TextAngle = XCtrls.BtnAngle.Rotate;
 			this.bitmapButton1.TextDropShadow = false;
 			this.bitmapButton1.UseVisualStyleBackColor = false;
 			this.bitmapButton1.Click += new System.EventHandler(this.controlshow_Click);

@@ -23,7 +23,7 @@ namespace XCtrls
     {
         Normal,
         // The text turned a quarter clockwise, as on the oscilloscope's side tab.
-        Thirteenth
+        Rotate
     }
 
     #endregion
@@ -151,7 +151,7 @@ namespace XCtrls
             format.LineAlignment = align < 0x10 ? StringAlignment.Near : (align < 0x100 ? StringAlignment.Center : StringAlignment.Far);
             RectangleF textplace = new RectangleF(2 + offset, 2 + offset, Width - 4, Height - 4);
             GraphicsState saved = g.Save();
-            if (TextAngle == BtnAngle.Thirteenth)
+            if (TextAngle == BtnAngle.Rotate)
             {
                 // Turned a quarter clockwise, the text runs down the button.
                 g.TranslateTransform(Width, 0);

@@ -130,7 +130,7 @@ public class ControlsTests
         Assert.Equal(Color.DarkBlue.ToArgb(), flat.GetPixel(0, 50).ToArgb());
         Assert.Equal(Color.Black.ToArgb(), flat.GetPixel(1, 50).ToArgb());
 
-        button.TextAngle = BtnAngle.Thirteenth;
+        button.TextAngle = BtnAngle.Rotate;
         Bitmap turned = Paint(button);
         Assert.False(Same(flat, turned));
 

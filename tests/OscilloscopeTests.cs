@@ -461,7 +461,7 @@ public class OscilloscopeTests
         frmMain form = Scope(1000, 0);
         Priv.Call(form, "btncontrollock_Click", null, EventArgs.Empty);
         XCtrls.BitmapButton tab = Priv.Get<XCtrls.BitmapButton>(form, "bitmapButton1");
-        Assert.Equal(XCtrls.BtnAngle.Thirteenth, tab.TextAngle);
+        Assert.Equal(XCtrls.BtnAngle.Rotate, tab.TextAngle);
         Priv.Call(form, "controlshow_Click", tab, EventArgs.Empty);
         Assert.Equal(10, Priv.Get<int>(form, "controlcount"));
         for (int i = 0; i < 10; i++)
