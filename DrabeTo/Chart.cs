@@ -720,7 +720,7 @@ namespace DrabeTo
             SizeF size;
             Point locate;
             StringFormat stringFormat = new StringFormat();
-            Font _Font = new Font(Font.FontFamily, 8);
+            Font labelfont = new Font(Font.FontFamily, 8);
             SolidBrush forebrush = new SolidBrush(ForeColor);
 
             out_image = new Bitmap(_setup.rightspace, Height);
@@ -756,7 +756,7 @@ namespace DrabeTo
                 // Label value at grid line i. With an X range of 0 to 500 and 10 divisions, the
                 // labels read 0, 50, ..., 500.
                 str = ((((_maxx - _minx) / divx) * (double)i) + _minx).ToString("N", f);
-                size = txt_Size(e.Graphics,str, _Font);
+                size = txt_Size(e.Graphics,str, labelfont);
                 // With a caption, the labels sit near the top of the strip to leave room for the
                 // caption below them; without one they are centered.
                 if (_setup.XCaption == "")
@@ -768,7 +768,7 @@ namespace DrabeTo
                     locate = new Point(_setup.leftspace, y);
                 else
                     locate = new Point((int)(_width * (i / divx) + _setup.leftspace - size.Width / 2), y);
-                g.DrawString(str, _Font, forebrush, locate, stringFormat);
+                g.DrawString(str, labelfont, forebrush, locate, stringFormat);
             }
 
             size = txt_Size(e.Graphics, _setup.XCaption, Font);
@@ -800,7 +800,7 @@ namespace DrabeTo
                 // Eleven labels from the top, where i = 0 gives _maxy. A range of 0 to 50 reads
                 // 50.0, 45.0, ..., 0.0.
                 str = ((_miny + ((_maxy - _miny) / 10.0) * (10 - i)).ToString("N", f));
-                size = txt_Size(e.Graphics, str, _Font);
+                size = txt_Size(e.Graphics, str, labelfont);
                 // Without a caption, labels are centered in the margin; with one, they are
                 // right-aligned 3 px from the plot.
                 if (_setup.YCaption == "")
@@ -808,7 +808,7 @@ namespace DrabeTo
                 else
                     y = (int)(_setup.leftspace - size.Width - 3);
                 locate = new Point(y, (int)(_height * (i / 10.0) + _setup.topspace - size.Height / 2));
-                g.DrawString(str, _Font, forebrush, locate, stringFormat);
+                g.DrawString(str, labelfont, forebrush, locate, stringFormat);
             }
 
             size = txt_Size(e.Graphics, _setup.YCaption, Font);
@@ -821,7 +821,7 @@ namespace DrabeTo
             e.Graphics.DrawImage(out_image, new System.Drawing.Point(0, 0));
             stringbBrush.Dispose();
             forebrush.Dispose();
-            _Font.Dispose();
+            labelfont.Dispose();
             stringFormat.Dispose();
             g.Dispose();
             out_image.Dispose();

@@ -255,11 +255,11 @@ namespace WV_Oscilloscope
             return 0;
         }
 
-        public int PowerSpectrumCalc(ref double[] uv, ref double[] freq, ref double[] buffer,
+        public int PowerSpectrumCalc(ref double[] data, ref double[] freq, ref double[] uvolts,
                                            ref double min, ref double max, double delta, int type, int length)
         {
-            FastFourierTransform radtest=new FastFourierTransform();
-            radtest.PowerSpectrum_calc(ref uv, ref freq, ref buffer, ref min, ref max, delta, type, length);
+            FastFourierTransform fft=new FastFourierTransform();
+            fft.PowerSpectrum_calc(ref data, ref freq, ref uvolts, ref min, ref max, delta, type, length);
             return 0;
         }
     }

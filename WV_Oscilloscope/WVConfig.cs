@@ -36,11 +36,11 @@ namespace WV_Oscilloscope
         private void ReadDevice()
         {
             int i,size,range,mode;
-            EDREApi devDre = new EDREApi();
+            EDREApi api = new EDREApi();
 
-            devDre.SerialNumber = sn;
+            api.SerialNumber = sn;
 
-            size = devDre.Query(QUERY.ADNUMRANGES, 0);
+            size = api.Query(QUERY.ADNUMRANGES, 0);
             if (size < 0)
                 size = 0;
 
@@ -48,7 +48,7 @@ namespace WV_Oscilloscope
 
             for (i = 0; i < size; i++)
             {
-                range = devDre.Query(QUERY.ADRANGES, i);
+                range = api.Query(QUERY.ADRANGES, i);
                 // Ranges come back in millivolts. Above 1000 they are shown in volts, e.g. 5000
                 // gives "0-5 / ±2.5 V".
                 if (range > 1000)
@@ -57,7 +57,7 @@ namespace WV_Oscilloscope
                     ChanGlob._RangeList[i] = "0-" + range + " / ±" + range / 2.0 + " mV";
             }
 
-            size = devDre.Query(QUERY.ADNUMMODES, 0);
+            size = api.Query(QUERY.ADNUMMODES, 0);
             if (size < 0)
                 size = 0;
 
@@ -65,7 +65,7 @@ namespace WV_Oscilloscope
 
             for (i = 0; i < size; i++)
             {
-                mode = devDre.Query(QUERY.ADMODES, i);
+                mode = api.Query(QUERY.ADMODES, i);
                 // Codes outside the listed cases leave their entry null.
                 switch (mode)
                 {
@@ -84,7 +84,7 @@ namespace WV_Oscilloscope
                 }
             }
 
-            size = devDre.Query(QUERY.ADNUMTRIG, 0);
+            size = api.Query(QUERY.ADNUMTRIG, 0);
             if (size < 0)
                 size = 0;
 
@@ -92,7 +92,7 @@ namespace WV_Oscilloscope
 
             for (i = 0; i < size; i++)
             {
-                mode = devDre.Query(QUERY.ADTRIG, i);
+                mode = api.Query(QUERY.ADTRIG, i);
                 switch (mode)
                 {
                     case 0:
@@ -108,7 +108,7 @@ namespace WV_Oscilloscope
             }
 
 
-            size = devDre.Query(QUERY.ADNUMTRIGMODE, 0);
+            size = api.Query(QUERY.ADNUMTRIGMODE, 0);
             if (size < 0)
                 size = 0;
 
@@ -116,7 +116,7 @@ namespace WV_Oscilloscope
 
             for (i = 0; i < size; i++)
             {
-                mode = devDre.Query(QUERY.ADTRIGMODE, i);
+                mode = api.Query(QUERY.ADTRIGMODE, i);
                 switch (mode)
                 {
                     case 0:
@@ -134,7 +134,7 @@ namespace WV_Oscilloscope
                 }
             }
 
-            size = devDre.Query(QUERY.ADNUMCLK, 0);
+            size = api.Query(QUERY.ADNUMCLK, 0);
             if (size < 0)
                 size = 0;
 
@@ -142,7 +142,7 @@ namespace WV_Oscilloscope
 
             for (i = 0; i < size; i++)
             {
-                mode = devDre.Query(QUERY.ADCLK, i);
+                mode = api.Query(QUERY.ADCLK, i);
                 switch (mode)
                 {
                     case 0:

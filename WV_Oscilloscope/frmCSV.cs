@@ -746,7 +746,7 @@ namespace WV_Oscilloscope
 			int i, j, k;
 			int cal, rem;
 			int fl = 0;
-			int _blockcount = 0;
+			int blockcount = 0;
 			int[] data = new int[1000000];
 			char[] path = new char[300];
 			// The read buffer holds 1,000,000 values across all active channels, so a larger
@@ -765,7 +765,7 @@ namespace WV_Oscilloscope
 			}
 			// The offset counts samples per channel. The reads below multiply it by the active
 			// channel count to get a position among the interleaved values.
-			int _totalsamplesperchan = (int)numOffset.Value;
+			int totalsamplesperchan = (int)numOffset.Value;
 			path = _datfilename.ToCharArray();
 			i = _edreapi.ADOpenStreamFile(1, path);
 			if(i<0)
@@ -779,7 +779,7 @@ namespace WV_Oscilloscope
 				j = fl * _activechannels;//size of data buffer 
 				// On entry, j holds the buffer size in values: fl samples times the active channel
 				// count.
-				k = _edreapi.GetDataFromFile(_totalsamplesperchan * _activechannels, data, ref j);
+				k = _edreapi.GetDataFromFile(totalsamplesperchan * _activechannels, data, ref j);
 				if(k<0)
 				{
 					MessageBox.Show("Unable to open file","Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -787,20 +787,20 @@ namespace WV_Oscilloscope
 					return;
 				}
 				_csvfile.AddToFile(ref data, (ulong)j, _activechannels);
-				_totalsamplesperchan += fl;
-				_blockcount++;
+				totalsamplesperchan += fl;
+				blockcount++;
 				// Progress is shared over cal full blocks plus the one remainder block, so the
 				// last block brings it to 100.
-				progressBar1.Value = _blockcount * 100 / (cal + 1);
+				progressBar1.Value = blockcount * 100 / (cal + 1);
 				progressBar1.Update();
 			}
 
 			j = rem * _activechannels;//size of data buffer 
-			k = _edreapi.GetDataFromFile(_totalsamplesperchan * _activechannels, data, ref j);
+			k = _edreapi.GetDataFromFile(totalsamplesperchan * _activechannels, data, ref j);
 			if(k >= 0)
 				_csvfile.AddToFile(ref data, (ulong)j, _activechannels);
-			_blockcount++;
-			progressBar1.Value = _blockcount * 100 / (cal + 1);
+			blockcount++;
+			progressBar1.Value = blockcount * 100 / (cal + 1);
 			progressBar1.Update();
 			_edreapi.ADCloseStreamFile();
 		}

@@ -3367,15 +3367,15 @@ namespace WV_Oscilloscope
 			{
 				// Consecutive values are plotted as (X, Y) pairs. This matches the interleaving
 				// only when exactly two channels are active.
-				double[] _xdata = new double[10000];
-				double[] _ydata= new double[10000];
+				double[] xdata = new double[10000];
+				double[] ydata= new double[10000];
 				for(i = 0; i < _mainsetup.ChartDisplay.Width; ++i) 
 				{
-					_xdata [i] = (double)_data[i*2]/1000000;
-					_ydata [i] = (double)_data[i*2+1]/1000000;
+					xdata [i] = (double)_data[i*2]/1000000;
+					ydata [i] = (double)_data[i*2+1]/1000000;
 				}
 
-				chart.AddData(_ydata,_xdata,_mainsetup.ChartDisplay.Width);
+				chart.AddData(ydata,xdata,_mainsetup.ChartDisplay.Width);
 			}
 			// Integer microvolts divided by 1000 give millivolts: 1250000 shows 1250 mV.
 			triggervoltage.Text = "Trigger Voltage : " + (_vtrig/1000).ToString() + "mV";
@@ -3443,7 +3443,7 @@ namespace WV_Oscilloscope
 			double[] fftt;
 			double[] power;
 			double[] tt;
-			double binfirst,display;
+			double min,max;
 			s = _size/_mainsetup.ChartDisplay.ActiveChan;
 			p = 0;
 			i = 1;
@@ -3471,10 +3471,10 @@ namespace WV_Oscilloscope
 				{
 					tt[i] = (double)_data[(i*_mainsetup.ChartDisplay.ActiveChan)+j]/1000000f;
 				}
-				binfirst = 0;
-				display = 0;
+				min = 0;
+				max = 0;
 			
-				m_hardware.PowerSpectrumCalc(ref tt,ref xdata,ref fftt,ref binfirst,ref display,binres,_mainsetup.ChartDisplay.FFTType,p);
+				m_hardware.PowerSpectrumCalc(ref tt,ref xdata,ref fftt,ref min,ref max,binres,_mainsetup.ChartDisplay.FFTType,p);
 
 				// Only the first p/2 bins per channel are kept.
 				for(i=0;i<p/2;i++)
@@ -3550,7 +3550,7 @@ namespace WV_Oscilloscope
 			double[] fftt;
 			double[] power;
 			double[] tt;
-			double binfirst,display;
+			double min,max;
 			s = _size/_mainsetup.ChartDisplay.ActiveChan;
 			p = 0;
 			i = 1;
@@ -3574,10 +3574,10 @@ namespace WV_Oscilloscope
 					// _ddata is already in volts, so there is no scaling by 1,000,000 here.
 					tt[i] = (double)_ddata[(i*_mainsetup.ChartDisplay.ActiveChan)+j];
 				}
-				binfirst = 0;
-				display = 0;
+				min = 0;
+				max = 0;
 			
-				m_hardware.PowerSpectrumCalc(ref tt,ref xdata,ref fftt,ref binfirst,ref display,binres,_mainsetup.ChartDisplay.FFTType,p);
+				m_hardware.PowerSpectrumCalc(ref tt,ref xdata,ref fftt,ref min,ref max,binres,_mainsetup.ChartDisplay.FFTType,p);
 
 				for(i=0;i<p/2;i++)
 				{

@@ -54,8 +54,8 @@ namespace radDSP
             double temp;
             double sizeSquared;
             double size;
-            double range;
-            double power;
+            double scale;
+            double duration;
 
             long i = 0;
 
@@ -70,11 +70,11 @@ namespace radDSP
             sizeSquared = size * size;
 
             // Power is scaled by 1/N squared.
-            range = 1.0 / (sizeSquared);
+            scale = 1.0 / (sizeSquared);
 
             Solve(0);            //preform 1st forward calculation
 
-            temp = (double)SquareAndSum(m_real[0], m_imag[0]) * range;
+            temp = (double)SquareAndSum(m_real[0], m_imag[0]) * scale;
 
             m_real[0] = temp;	/* the DC component */
 
@@ -82,18 +82,18 @@ namespace radDSP
             {
                 // Each positive bin adds its mirrored negative bin; for N = 8, bin 3 adds bins 3
                 // and 5.
-                temp = range * (double)(SquareAndSum(m_real[i], m_imag[i]) + SquareAndSum(m_real[m_length - i], m_imag[m_length - i]));
+                temp = scale * (double)(SquareAndSum(m_real[i], m_imag[i]) + SquareAndSum(m_real[m_length - i], m_imag[m_length - i]));
                 m_real[i] = temp;
             }
 
             i = m_length / 2; /* Nyquist frequency term */
 
-            temp = (double)SquareAndSum(m_real[i], m_imag[i]) * range;
+            temp = (double)SquareAndSum(m_real[i], m_imag[i]) * scale;
 
             m_real[i] = temp;
             // Bin i maps to frequency i/(N * delta), with delta the sample interval. For N = 1024
             // and delta = 0.001, bin 1 is about 0.977.
-            power = (double)(size * delta);
+            duration = (double)(size * delta);
 
             // Seed values: min starts very large and max very small, so the first real powers
             // replace them.
@@ -102,7 +102,7 @@ namespace radDSP
 
             for (i = 0; i <= m_length / 2; i++)
             {
-                m_imag[i] = (double)(i / power);
+                m_imag[i] = (double)(i / duration);
 
                 temp = m_real[i];
 
