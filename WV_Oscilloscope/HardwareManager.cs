@@ -7,8 +7,8 @@ using radDSP;
 namespace WV_Oscilloscope
 {
     /// <summary>
-    /// Drives one acquisition board: Configure must succeed (status 2) before Start, and Start sets
-    /// status 1 until Stop resets it to 0.
+    /// Drives one acquisition board: Configure must succeed (CONFIG) before Start, and Start sets
+    /// RUN until Stop resets it to STOP.
     /// </summary>
     public class HardwareManager
     {
@@ -22,7 +22,7 @@ namespace WV_Oscilloscope
         private Thread m_hardwarethread;
         private static bool m_run;
         private static bool m_dataready;
-        private int m_status;
+        private STATUS m_status;
         private int m_serialnumber;
         private int m_frequency;
         private int m_clocksource;
@@ -105,9 +105,8 @@ namespace WV_Oscilloscope
         {
             int result;
 
-            // Starts only from the configured state (2); a running (1) or unconfigured (0) board
-            // returns false.
-            if (m_status == 2)
+            // Starts only from the configured state; a running or unconfigured board returns false.
+            if (m_status == STATUS.CONFIG)
             {
                 m_hardwarethread = new Thread(new ThreadStart(ThreadProc));
                 m_hardwarethread.Name = "WV2 Oscilloscope stream";
@@ -129,10 +128,10 @@ namespace WV_Oscilloscope
                 result = m_api.ADStart();
                 if (result == ERROR.EDRE_OK)
                 {
-                    // The thread starts only after ADStart succeeds; on failure status stays 2 and
-                    // Start may be retried.
+                    // The thread starts only after ADStart succeeds; on failure status stays
+                    // CONFIG and Start may be retried.
                     m_hardwarethread.Start();
-                    m_status = 1;
+                    m_status = STATUS.RUN;
                     return true;
                 }
                 if (m_filestatus == true)
@@ -157,7 +156,7 @@ namespace WV_Oscilloscope
                 m_runmutex.WaitOne();
                 m_run = false;
                 m_runmutex.ReleaseMutex();
-                m_status = 0;
+                m_status = STATUS.STOP;
 
                 // Waits only 10 ms, so a false return means the thread is still finishing its last
                 // pass.
@@ -175,7 +174,7 @@ namespace WV_Oscilloscope
 
             // Reconfiguring while streaming is refused, so m_datasize never changes under the
             // running thread.
-            if (m_status == 1)
+            if (m_status == STATUS.RUN)
                 return ERROR.EDRE_HW_BUSY;
 
             m_serialnumber = sn;
@@ -216,7 +215,7 @@ namespace WV_Oscilloscope
             if (result == ERROR.EDRE_OK)
             {
                 freq = m_frequency; 
-                m_status = 2;
+                m_status = STATUS.CONFIG;
             }
 
             return result;
@@ -242,7 +241,7 @@ namespace WV_Oscilloscope
 
         public int GetStatus()
         {
-            return m_status;
+            return (int)m_status;
         }
 
         public int SavetoDisk(bool status, int mode, char[] name)
