@@ -505,7 +505,7 @@ namespace DrabeTo
             // gives _xdiv 0.44.
             _width = Width - (_setup.leftspace + _setup.rightspace);
             _height = Height - (_setup.topspace + _setup.bottomspace);
-            _xdiv = (double)(_width / (_maxx - _minx));
+            _xdiv = _width / (_maxx - _minx);
             double range = _maxy - _miny;
             _ydiv = _height / range;
         }
@@ -598,7 +598,6 @@ namespace DrabeTo
             f.NumberDecimalDigits = 0;
             Point MousePoint;
             StringFormat stringFormat = new StringFormat();
-            Font _Font = new Font(Font.FontFamily, 10);
             SolidBrush forebrush = new SolidBrush(ForeColor);
 
             // Each redraw starts from a copy of the grid bitmap so earlier traces do not remain.
@@ -671,7 +670,6 @@ namespace DrabeTo
             g.Dispose();
             borderpen.Dispose();
             forebrush.Dispose();
-            _Font.Dispose();
         }
 
         private void DrawScreen()
@@ -755,7 +753,7 @@ namespace DrabeTo
             {
                 // Label value at grid line i. With an X range of 0 to 500 and 10 divisions, the
                 // labels read 0, 50, ..., 500.
-                str = ((((_maxx - _minx) / divx) * (double)i) + _minx).ToString("N", f);
+                str = ((((_maxx - _minx) / divx) * i) + _minx).ToString("N", f);
                 size = txt_Size(e.Graphics,str, labelfont);
                 // With a caption, the labels sit near the top of the strip to leave room for the
                 // caption below them; without one they are centered.

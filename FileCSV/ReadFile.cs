@@ -139,7 +139,7 @@ namespace FileCSV
 			b = 0;
 
 			// set start and end points of reading
-			end = ((ulong)m_Info.pos + (ulong)size);
+			end = m_Info.pos + (ulong)size;
 
 			// open file if needed.
 			if( m_Info.open == false )
@@ -170,11 +170,11 @@ namespace FileCSV
 								// The last field runs to the end of the line, so a row without a
 								// trailing comma still fills its final channel; values are
 								// truncated toward zero.
-								buffer[b++] = (int)(Convert.ToDouble(line.Substring(index1, line.Length - index1), CultureInfo.InvariantCulture) * 1);
+								buffer[b++] = (int)Convert.ToDouble(line.Substring(index1, line.Length - index1), CultureInfo.InvariantCulture);
 							}
 							else
 							{
-								buffer[b++] = (int)(Convert.ToDouble(line.Substring(index1, index - index1), CultureInfo.InvariantCulture) * 1);
+								buffer[b++] = (int)Convert.ToDouble(line.Substring(index1, index - index1), CultureInfo.InvariantCulture);
 								index1 = index + 1;
 							}
 						}
@@ -221,7 +221,7 @@ namespace FileCSV
 			b = 0;
 
 			// set start and end points of reading
-			end = ((ulong)m_Info.pos + (ulong)size);
+			end = m_Info.pos + (ulong)size;
 
 			// open file if needed.
 			if (m_Info.open == false)
@@ -252,7 +252,7 @@ namespace FileCSV
 							// 0, so rows need a trailing comma as WriteFile produces.
 							if (index == -1)
 							{
-								buffer[b++] = (float)0;
+								buffer[b++] = 0;
 							}
 							else
 							{

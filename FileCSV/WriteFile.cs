@@ -212,10 +212,8 @@ namespace FileCSV
 		{
 			char[] ch = ".".ToCharArray();
 			int index;
-			char[] str;
 			string newstr = ".CSV";
 
-			str = name.ToCharArray();
 			// The extension starts at the last dot of the file name; dots in its folders do not
 			// count. The last character is left out of the search and a dot at the start of the
 			// file name is treated as no dot, so ".x" becomes ".x.CSV".

@@ -18,12 +18,12 @@ namespace WV_Oscilloscope
         /// </summary>
         public int SaveDeviceInfo()
         {
-            return (int)ERROR.EDRE_OK;
+            return ERROR.EDRE_OK;
         }
 
         public int LoadDeviceInfo()
         {
-            return (int)ERROR.EDRE_OK;
+            return ERROR.EDRE_OK;
         }
 
         int sn;
@@ -170,7 +170,7 @@ namespace WV_Oscilloscope
 
             ret = _dev.SelectDevice();
 
-            if (ret == (int)ERROR.EDRE_OK)
+            if (ret == ERROR.EDRE_OK)
             {
                 // sn must be set before ReadDevice, which queries the board by this serial number.
                 sn = _dev.SerialNumber;
@@ -191,7 +191,7 @@ namespace WV_Oscilloscope
             else
                 return ret;
 
-            return (int)ERROR.EDRE_OK;
+            return ERROR.EDRE_OK;
         }
     }
 }

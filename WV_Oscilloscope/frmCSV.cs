@@ -457,8 +457,8 @@ namespace WV_Oscilloscope
 					    // channels give 50,000 samples per channel. The same count caps both size
 					    // and offset.
 					    lblSamplescount.Text = (_filesize / (_activechannels * 4)).ToString();
-						numSize.Maximum = (decimal)(_filesize / (_activechannels * 4));
-						numOffset.Maximum = (decimal)(_filesize / (_activechannels * 4));
+						numSize.Maximum = _filesize / (_activechannels * 4);
+						numOffset.Maximum = _filesize / (_activechannels * 4);
 					}
 					break;
 
@@ -752,7 +752,7 @@ namespace WV_Oscilloscope
 			// The read buffer holds 1,000,000 values across all active channels, so a larger
 			// request is split into cal full blocks of fl samples per channel plus a remainder.
 			// With 4 channels and a size of 600,000 this gives fl 250,000, cal 2 and rem 100,000.
-			if(numSize.Value > (decimal)(1000000 / _activechannels))
+			if(numSize.Value > 1000000 / _activechannels)
 			{
 				fl = 1000000/_activechannels;
 				cal = (int)numSize.Value / fl;

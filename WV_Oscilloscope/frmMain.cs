@@ -1768,7 +1768,6 @@ namespace WV_Oscilloscope
 			// We write an XML file in the program folder recording the configurations 
 			// of the tool and menu windows
 			XmlTextWriter objWriter;
-			bool needreset = false;
 			try
 			{
 				// Any write failure is swallowed, so closing the form is never blocked by this
@@ -1806,7 +1805,6 @@ namespace WV_Oscilloscope
 			}
 			catch
 			{
-				needreset = true;
 			}
 		}
 
@@ -3300,7 +3298,6 @@ namespace WV_Oscilloscope
 		private void Draw()
 		{
 			int i,pc;
-			int p = _mainsetup.ChartDisplay.Width;
 			int trigpos=0; 
 			bool trigfound = false;
 
@@ -3358,7 +3355,7 @@ namespace WV_Oscilloscope
 				// The trigger offset never reads past the end of the buffer.
 				for(i = 0; i < _size && i + _startsample < _data.Length; ++i) 
 				{
-					chartdata [i] = (float)_data[i+_startsample]/1000000f;
+					chartdata [i] = _data[i+_startsample]/1000000f;
 				}
 				chart.AddData(chartdata,_mainsetup.ChartDisplay.Width);
 			}
@@ -3385,7 +3382,6 @@ namespace WV_Oscilloscope
 		private void DrawBlock(int size)
 		{
 			int i,pc;
-			int p = _mainsetup.ChartDisplay.Width;
 			int trigpos=0; 
 			bool trigfound = false;
 
@@ -3426,10 +3422,10 @@ namespace WV_Oscilloscope
 			if(size > 300000) size = 300000;
 			for(i = 0; i < size; ++i) 
 			{
-				chartdata [i] = (float)_data[i]/1000000f;
+				chartdata [i] = _data[i]/1000000f;
 			}
 			// The chart takes samples per channel, not interleaved values.
-			chart.AddData(chartdata,(int) (size/_mainsetup.ChartDisplay.ActiveChan));
+			chart.AddData(chartdata,size/_mainsetup.ChartDisplay.ActiveChan);
 
 			triggervoltage.Text = "Trigger Voltage : N/A";
 			timepers.Text = "Time / S : " + _strTpd;
@@ -3451,7 +3447,7 @@ namespace WV_Oscilloscope
 			// the loop stops at 4096, which halves to 2048 points and gives 1024 output bins.
 			while(p <= s)//find the total number of point
 			{
-				p = (int)(1<<i);
+				p = 1<<i;
 				i++;
 			}
 			p = p/2;
@@ -3479,7 +3475,7 @@ namespace WV_Oscilloscope
 				// Only the first p/2 bins per channel are kept.
 				for(i=0;i<p/2;i++)
 				{
-					power[(i*_mainsetup.ChartDisplay.ActiveChan)+j] = (double)fftt[i];
+					power[(i*_mainsetup.ChartDisplay.ActiveChan)+j] = fftt[i];
 				}
 			}
 			p/=2;
@@ -3512,7 +3508,7 @@ namespace WV_Oscilloscope
 			i = 1;
 			while(p <= samplesout) //find the total number of point
 			{
-				p = (int)(1<<i);
+				p = 1<<i;
 				i++;
 			}
 			p = p/2;
@@ -3556,7 +3552,7 @@ namespace WV_Oscilloscope
 			i = 1;
 			while(p <= s)//find the total number of point
 			{
-				p = (int)(1<<i);
+				p = 1<<i;
 				i++;
 			}
 			p = p/2;
@@ -3572,7 +3568,7 @@ namespace WV_Oscilloscope
 				for(i = 0; i < p; ++i)
 				{
 					// _ddata is already in volts, so there is no scaling by 1,000,000 here.
-					tt[i] = (double)_ddata[(i*_mainsetup.ChartDisplay.ActiveChan)+j];
+					tt[i] = _ddata[(i*_mainsetup.ChartDisplay.ActiveChan)+j];
 				}
 				min = 0;
 				max = 0;
@@ -3581,7 +3577,7 @@ namespace WV_Oscilloscope
 
 				for(i=0;i<p/2;i++)
 				{
-					power[(i*_mainsetup.ChartDisplay.ActiveChan)+j] = (double)fftt[i];
+					power[(i*_mainsetup.ChartDisplay.ActiveChan)+j] = fftt[i];
 				}
 			}
 			p/=2;
@@ -3693,8 +3689,8 @@ namespace WV_Oscilloscope
 			chart.ChartWidth = _mainsetup.ChartDisplay.Width;
 			chart.MinX = 0;
 			chart.MaxX = _mainsetup.ChartDisplay.Width;
-			chart.Max = (float)_mainsetup.ChartDisplay.Max; 
-			chart.Min = (float)_mainsetup.ChartDisplay.Min;
+			chart.Max = _mainsetup.ChartDisplay.Max; 
+			chart.Min = _mainsetup.ChartDisplay.Min;
 
 			if(_MODE == MODES.XY)
 			{
@@ -3704,8 +3700,8 @@ namespace WV_Oscilloscope
 				chart.ChartWidth = _mainsetup.ChartDisplay.Max - _mainsetup.ChartDisplay.Min;
 				chart.MinX = _mainsetup.ChartDisplay.Min;
 				chart.MaxX = _mainsetup.ChartDisplay.Max;
-				chart.Max = (float)_mainsetup.ChartDisplay.Max; 
-				chart.Min = (float)_mainsetup.ChartDisplay.Min;
+				chart.Max = _mainsetup.ChartDisplay.Max; 
+				chart.Min = _mainsetup.ChartDisplay.Min;
 				chart.InitChannels(1,_mainsetup.ChartDisplay.ChannelColor);
 			}
 			else
@@ -3773,8 +3769,8 @@ namespace WV_Oscilloscope
 			filterchart.ChartWidth = _mainsetup.ChartDisplay.Width;
 			filterchart.MinX = 0;
 			filterchart.MaxX = _mainsetup.ChartDisplay.Width;
-			filterchart.Max = (float)_mainsetup.ChartDisplay.Max; 
-			filterchart.Min = (float)_mainsetup.ChartDisplay.Min;
+			filterchart.Max = _mainsetup.ChartDisplay.Max; 
+			filterchart.Min = _mainsetup.ChartDisplay.Min;
 			filterchart.InitChannels(_mainsetup.ChartDisplay.ActiveChan,_mainsetup.ChartDisplay.ChannelColor);
 			filterchart.Invalidate();
 

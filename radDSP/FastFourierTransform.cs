@@ -74,35 +74,30 @@ namespace radDSP
 
             Solve(0);            //preform 1st forward calculation
 
-            temp = (double)SquareAndSum(m_real[0], m_imag[0]) * scale;
-
-            m_real[0] = temp;	/* the DC component */
+            m_real[0] = SquareAndSum(m_real[0], m_imag[0]) * scale;	/* the DC component */
 
             for (i = 1; i < m_length / 2; i++) /* positive frequency terms */
             {
                 // Each positive bin adds its mirrored negative bin; for N = 8, bin 3 adds bins 3
                 // and 5.
-                temp = scale * (double)(SquareAndSum(m_real[i], m_imag[i]) + SquareAndSum(m_real[m_length - i], m_imag[m_length - i]));
-                m_real[i] = temp;
+                m_real[i] = scale * (SquareAndSum(m_real[i], m_imag[i]) + SquareAndSum(m_real[m_length - i], m_imag[m_length - i]));
             }
 
             i = m_length / 2; /* Nyquist frequency term */
 
-            temp = (double)SquareAndSum(m_real[i], m_imag[i]) * scale;
-
-            m_real[i] = temp;
+            m_real[i] = SquareAndSum(m_real[i], m_imag[i]) * scale;
             // Bin i maps to frequency i/(N * delta), with delta the sample interval. For N = 1024
             // and delta = 0.001, bin 1 is about 0.977.
-            duration = (double)(size * delta);
+            duration = size * delta;
 
             // Seed values: min starts very large and max very small, so the first real powers
             // replace them.
-            m_min = (double)(3.4 * System.Math.Pow(10.0, 30));
-            m_max = (double)(3.4 * System.Math.Pow(10.0, -30));
+            m_min = 3.4 * System.Math.Pow(10.0, 30);
+            m_max = 3.4 * System.Math.Pow(10.0, -30);
 
             for (i = 0; i <= m_length / 2; i++)
             {
-                m_imag[i] = (double)(i / duration);
+                m_imag[i] = i / duration;
 
                 temp = m_real[i];
 
@@ -138,7 +133,7 @@ namespace radDSP
                 //convert the power values to decibels
             for (i = 0; i < m_length / 2; i++)
             {
-                uvolts[i] = (double)(10.0 * System.Math.Log10(m_real[i]));
+                uvolts[i] = 10.0 * System.Math.Log10(m_real[i]);
             }
 
             return true;
@@ -152,14 +147,13 @@ namespace radDSP
         {
             long ir, kr;
             long iindx, indx, j;
-            double A, B, re, im;
-            long N, numpoints = 0;
+            double re, im;
+            long N;
 
             int M = 0, LE = 1;
             long LE1 = 0;
 
-            numpoints = m_length;
-            N = numpoints;
+            N = m_length;
 
             j = 0;
 
@@ -168,12 +162,8 @@ namespace radDSP
                 ir = 0;
                 for (iindx = 0; iindx < N; iindx++)
                 {
-                    A = (double)(m_real[iindx] / (double)(N));
-                    m_real[iindx] = A;
-
-                    B = (double)(m_imag[iindx] / (double)(N));
-                    m_imag[iindx] = B;
-
+                    m_real[iindx] = m_real[iindx] / N;
+                    m_imag[iindx] = m_imag[iindx] / N;
                 }
             }
             else
@@ -187,14 +177,12 @@ namespace radDSP
                 if (iindx < j)
                 {
                     re = m_real[j];
-                    A = m_real[iindx];
-                    m_real[j] = (double)(A);
-                    m_real[iindx] = (double)(re);
+                    m_real[j] = m_real[iindx];
+                    m_real[iindx] = re;
 
                     im = m_imag[j];
-                    B = m_imag[iindx];
-                    m_imag[j] = (double)(B);
-                    m_imag[iindx] = (double)(im);
+                    m_imag[j] = m_imag[iindx];
+                    m_imag[iindx] = im;
 
                 }
                 kr = N / 2;
@@ -202,10 +190,10 @@ namespace radDSP
                 while (kr <= j)
                 {
                     j = j - kr;
-                    kr = (long)(kr / 2.0);
+                    kr = kr / 2;
                 }
 
-                j = (long)(j + kr);
+                j = j + kr;
             }
 
             indx = 0;
@@ -252,21 +240,10 @@ namespace radDSP
 
                         // The lower output is written first while m_real[iindx] still holds its
                         // old value; the upper sum is written after.
-                        A = m_real[iindx];
-                        A = m_real[iindx] - re;
-                        m_real[indx] = (double)(A);
-
-                        B = m_imag[iindx];
-                        B = m_imag[iindx] - im;
-                        m_imag[indx] = (double)(B);
-
-                        A = m_real[iindx];
-                        A = m_real[iindx] + re;
-                        m_real[iindx] = (double)(A);
-
-                        B = m_imag[iindx];
-                        B = m_imag[iindx] + im;
-                        m_imag[iindx] = (double)(B);
+                        m_real[indx] = m_real[iindx] - re;
+                        m_imag[indx] = m_imag[iindx] - im;
+                        m_real[iindx] = m_real[iindx] + re;
+                        m_imag[iindx] = m_imag[iindx] + im;
                         iindx = iindx + (LE);
                     }
 
@@ -291,9 +268,7 @@ namespace radDSP
 
         double SquareAndSum(double a, double b)
         {
-            double temp;
-            temp = a * a + b * b;
-            return (temp);
+            return a * a + b * b;
         }
 
         /// <summary>
@@ -301,9 +276,7 @@ namespace radDSP
         /// </summary>
         double Parzen(double n, double j)
         {
-            double temp;
-            temp = 1.0 - f_abs((j - 0.5 * (n - 1.0)) / (0.5 * (n - 1.0)));
-            return temp;
+            return 1.0 - f_abs((j - 0.5 * (n - 1.0)) / (0.5 * (n - 1.0)));
         }
 
         double f_abs(double val)
@@ -316,23 +289,17 @@ namespace radDSP
 
         double Hanning(double n, double j)
         {
-            double temp;
-            temp = 0.5 * (1 - System.Math.Cos((2.0 * System.Math.PI * j) / (n - 1)));
-            return temp;
+            return 0.5 * (1 - System.Math.Cos((2.0 * System.Math.PI * j) / (n - 1)));
         }
 
         double Hamming(double n, double j)
         {
-            double temp;
-            temp = 0.54 - 0.46 * System.Math.Cos((2 * System.Math.PI * j) / (n - 1));
-            return temp;
+            return 0.54 - 0.46 * System.Math.Cos((2 * System.Math.PI * j) / (n - 1));
         }
 
         double ExactBlackman(double n, double j)
         {
-            double temp;
-            temp = 0.42 - 0.5 * System.Math.Cos((2 * System.Math.PI * j) / (n - 1)) + 0.08 * System.Math.Cos((4 * System.Math.PI * j) / (n - 1));
-            return temp;
+            return 0.42 - 0.5 * System.Math.Cos((2 * System.Math.PI * j) / (n - 1)) + 0.08 * System.Math.Cos((4 * System.Math.PI * j) / (n - 1));
         }
 
         double Welch(double n, double j)
@@ -340,8 +307,7 @@ namespace radDSP
             double temp;
             // Dividing by (n + 1)/2 keeps the end samples slightly above zero.
             temp = (j - .5 * (n - 1.0)) / (0.5 * (n + 1.0));
-            temp = 1.0 - (temp * temp);
-            return temp;
+            return 1.0 - (temp * temp);
         }
 
 
@@ -352,7 +318,6 @@ namespace radDSP
         void WindowFFTData()
         {
             long i;
-            double c;
             for (i = 0; i < m_length; i++)
             {
                 double dataWinFunc;
@@ -367,10 +332,7 @@ namespace radDSP
                     default: dataWinFunc = 1.0; break;
                 }
 
-                c = m_real[i];
-                c = (double)(dataWinFunc * c);
-
-                m_real[i] = c;
+                m_real[i] = dataWinFunc * m_real[i];
                 m_imag[i] = 0;
             }
         }
@@ -385,7 +347,7 @@ namespace radDSP
             long N;
             double twopi;
 
-            twopi = (double)(2 * System.Math.PI);
+            twopi = 2 * System.Math.PI;
 
             N = m_length;
 
@@ -395,15 +357,13 @@ namespace radDSP
             m_real = new double[m_length];
             m_data = new double[m_length];
 
-            long tot = N;
-
             double angle = 0;
 
             long iindx;
 
-            angle = (double)(twopi / tot);
+            angle = twopi / N;
 
-            for (iindx = 0; iindx < tot; iindx++)
+            for (iindx = 0; iindx < N; iindx++)
             {
                 m_sinarray[iindx] = System.Math.Sin(angle * iindx);
                 m_cosarray[iindx] = System.Math.Cos(angle * iindx);
