@@ -9,7 +9,7 @@ using WV_Oscilloscope;
 using Xunit;
 
 /// <summary>
-/// The oscilloscope's jobs through frmMain, created but not shown, with the stand-in board.
+/// The oscilloscope's work through frmMain, created but not shown, with the stand-in board.
 /// </summary>
 public class OscilloscopeTests
 {
