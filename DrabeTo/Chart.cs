@@ -1112,8 +1112,7 @@ namespace DrabeTo
 
         private SizeF txt_Size(Graphics g, String strText, Font font)
         {
-            SizeF size = g.MeasureString(strText, font);
-            return size;
+            return g.MeasureString(strText, font);
         }
 
         /// <summary>
